@@ -93,7 +93,7 @@ namespace Haplous
 
         /// <summary>
         /// Accepted forms are rgb, #rgb, argb, #argb, rrggbb, #rrggbb, aarrggbb and #aarrggbb. A
-        /// single digit is not doubled, so "#f80" gives red 15, green 8, blue 0.
+        /// single digit stands for itself doubled, so "#f80" gives red 255, green 136, blue 0.
         /// </summary>
         public void Set( [NotNull] string value )
         {
@@ -228,12 +228,16 @@ namespace Haplous
         /// <summary>
         /// Parses one hex slice. For "#12zz56" at position 3 with length 2, "zz" fails, and the
         /// message carries the position, the length and the format pattern. HexNumber also allows
-        /// surrounding white space, so a slice such as " f" parses as 15.
+        /// surrounding white space, so a slice such as " f" parses as 15. A one-digit slice is read
+        /// doubled, so "f" gives 255.
         /// </summary>
         [SuppressMessage( "Microsoft.Usage", "CA1801:ReviewUnusedParameters", MessageId = "componentName" )]
         private static byte GetComponent( [NotNull] string value, int position, int length, [NotNull] string argumentName, [NotNull] string componentName, [NotNull] string format )
         {
             string item = value.Substring( position, length );
+            if ( length == 1 ) {
+                item += item;
+            }
 
             byte colorByte;
             if ( !byte.TryParse( item, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out colorByte ) ) {

@@ -75,9 +75,14 @@ namespace Haplous
             {
                 var movementOffset = CurrentDirection.Translate(_offsetAhead);
                 
-                // The offset is clamped to the game area before the move is applied.
+                // The offset is clamped to the game area before the move is applied. A blocked move
+                // turns away from the hugged wall and tries again.
                 ConfineToGameArea(movementOffset);
-                Move(movementOffset);
+                if (Move(movementOffset).Values.Contains(OutcomeKind.Bounce))
+                {
+                    CurrentDirection.Rotate(_huggingWall == DirectionKind.Left ? DirectionKind.Right : DirectionKind.Left);
+                    TryMove(attempt + 1);
+                }
             }
         }
 

@@ -147,9 +147,16 @@ namespace Haplous.Core
         /// <returns>A <see cref="T:System.Collections.Generic.IEnumerator`1"/> that can be used to iterate through the collection.</returns>
         public IEnumerator<T> GetEnumerator()
         {
-            // The values are copied to a list so callers enumerate a snapshot; this copy is taken
-            // without the lock.
-            return _dictionary.Values.ToList().GetEnumerator();
+            // The values are copied to a list under the read lock so callers enumerate a snapshot.
+            _lock.EnterReadLock();
+            try
+            {
+                return _dictionary.Values.ToList().GetEnumerator();
+            }
+            finally
+            {
+                _lock.ExitReadLock();
+            }
         }
 
         /// <summary>
@@ -480,9 +487,8 @@ namespace Haplous.Core
                 _lock.EnterWriteLock();
                 try
                 {
-                    // Only the dictionary entry is removed here; the ordered keys are left as they
-                    // were.
                     _dictionary.Remove(key);
+                    _orderedKeys.Remove(key);
                     return true;
                 }
                 finally
@@ -537,9 +543,9 @@ namespace Haplous.Core
                 _lock.EnterWriteLock();
                 try
                 {
-                    // The removal uses the item's own name as the key, and only the dictionary
-                    // entry is removed; the ordered keys are left as they were.
+                    // The removal uses the item's own name as the key.
                     _dictionary.Remove(key);
+                    _orderedKeys.Remove(key);
                     return true;
                 }
                 finally

@@ -244,16 +244,16 @@ namespace Haplous.ViewModel
         }
 
         /// <summary>
-        /// Only reacts when the sender is a Background and the active image changed.
+        /// Only reacts when the sender is a background's PictureSource and its active image changed.
         /// </summary>
         private void BackgroundImageChanged(object sender, PropertyChangedEventArgs e)
         {
-            var background = sender as Background;
-            if (background == null)
+            var pictureSource = sender as PictureSource;
+            if (pictureSource == null)
                 return;
 
             if (e.PropertyName == "ActiveImage")
-                BackgroundImage = background.PictureSource.ActiveImage;
+                BackgroundImage = pictureSource.ActiveImage;
         }
         [SuppressMessage(
             "Microsoft.Reliability",

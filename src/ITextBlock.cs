@@ -1,0 +1,9 @@
+namespace Haplous
+{
+    /// <summary>
+    /// A block showing text.
+    /// </summary>
+    public interface ITextBlock : IBlock, IText
+    {
+    }
+}
