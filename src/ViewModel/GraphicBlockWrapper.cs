@@ -109,16 +109,6 @@ namespace Haplous.ViewModel
         }
 
         #region Overrides of BlockWrapper
-        /// <summary>
-        /// The base method already calls the virtual SubscribeToBlockCallbacks, so this second call
-        /// subscribes each handler once more.
-        /// </summary>
-        protected override void OnModeChanged()
-        {
-            base.OnModeChanged();
-            SubscribeToBlockCallbacks();
-        }
-
         protected override void UnsubscribeFromBlockCallbacks()
         {
             Block.PictureSource.PropertyChanged -= ImagePropertyChanged;
