@@ -75,7 +75,7 @@ namespace Haplous {
 			Validation.ValidateArgument (offset, "offset");
 			switch (_value) {
 			case DirectionKind.Up: return new PositionInt32 (offset.X, -offset.Y);
-			case DirectionKind.Down: return new PositionInt32 (offset.X, +offset.Y);
+			case DirectionKind.Down: return new PositionInt32 (-offset.X, +offset.Y);
 			case DirectionKind.Left: return new PositionInt32 (-offset.Y, +offset.X);
 			case DirectionKind.Right: return new PositionInt32 (+offset.Y, -offset.X);
 			default: throw new ArgumentOutOfRangeException ("offset", offset, "");

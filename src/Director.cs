@@ -202,7 +202,7 @@ namespace Haplous
         }
 
         [SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes")]
-        private void ModeChanged([CanBeNull] object sender, [NotNull] ModeChangeEventArgs e)
+        private void ModeChanging([CanBeNull] object sender, [NotNull] ModeChangeEventArgs e)
         {
             try
             {
@@ -233,11 +233,11 @@ namespace Haplous
         }
 
         /// <summary>
-        /// Runs before the switch completes: the leaving controller is deactivated first, then the
+        /// Runs once the switch completes: the leaving controller is deactivated first, then the
         /// entering one is activated.
         /// </summary>
         [SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes")]
-        private void ModeChanging([CanBeNull] object sender, [NotNull] ModeChangeEventArgs e)
+        private void ModeChanged([CanBeNull] object sender, [NotNull] ModeChangeEventArgs e)
         {
             try
             {

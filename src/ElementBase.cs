@@ -52,7 +52,7 @@ namespace Haplous
 					return;
 				}
 
-				string.Format(CultureInfo.InvariantCulture, format, arguments);
+				Debugger.Log(0, null, string.Format(CultureInfo.InvariantCulture, format, arguments));
 			}
 		}
 
@@ -196,7 +196,7 @@ namespace Haplous
 
 		private void MessageReceived([CanBeNull] object sender, [NotNull] MessageSentEventArgs e)
 		{
-			LogToDebug("Message received: " + e.Message);
+			LogToDebug("Message received: {0}", e.Message);
 
 			OnMessageReceived(e.Message);
 		}

@@ -57,8 +57,8 @@ namespace Haplous
             {
                 // Only the first element is requested, so a lazy sequence is started but not fully
                 // enumerated. NoEnumeration marks this for the analyser.
-                var enumerator = argument.GetEnumerator();
                 // ReSharper disable once PossibleNullReferenceException
+                using (var enumerator = argument.GetEnumerator())
                 if (!enumerator.MoveNext())
                     throw new ArgumentOutOfRangeException(argumentName, string.Format(CultureInfo.InvariantCulture, Resources.Error_MustContainAtLeastOneItem, argumentName));
             }

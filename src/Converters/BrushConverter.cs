@@ -16,7 +16,7 @@ namespace Haplous.Converters
         [SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", MessageId = "1")]
         public object Convert([CanBeNull] object value, [NotNull] Type targetType, [CanBeNull] object parameter, [CanBeNull] CultureInfo culture)
         {
-            if (targetType != typeof(Brush) && targetType != typeof(SolidColorBrush) && targetType.IsAssignableFrom(typeof(Brush)))
+            if (targetType != typeof(Brush) && targetType != typeof(SolidColorBrush) && !targetType.IsAssignableFrom(typeof(Brush)))
             {
                 return null;
             }

@@ -5,7 +5,7 @@ using System.Threading;
 
 namespace Haplous.Core
 {
-	[DebuggerDisplay("Disposable: IsDisposed={IsDispose}")]
+	[DebuggerDisplay("Disposable: IsDisposed={IsDisposed}")]
 	public abstract class Disposable : IDisposable
 	{
 		private const int Disposed = 1;

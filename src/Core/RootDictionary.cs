@@ -538,12 +538,14 @@ namespace Haplous.Core
                     {
                         return false;
                     }
+
+                    key = pair.Key;
                 }
 
                 _lock.EnterWriteLock();
                 try
                 {
-                    // The removal uses the item's own name as the key.
+                    // The removal uses the key the item is stored under.
                     _dictionary.Remove(key);
                     _orderedKeys.Remove(key);
                     return true;

@@ -131,13 +131,19 @@ namespace Haplous.ViewModel
         }
 
         /// <summary>
-        /// Only the position is disposed here; event subscriptions on the block and the game stay
-        /// in place.
+        /// Removes the handlers on the block, on its game and on the view model, whose game may by
+        /// now be another one, then disposes the position.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
             if (disposing)
+            {
+                UnsubscribeFromBlockCallbacks();
+                _block.Game.ModeChanging -= ModeChanging;
+                _block.Game.ModeChanged -= ModeChanged;
+                _viewModel.PropertyChanged -= SizeOrPositionPropertyChanged;
                 _position.Dispose();
+            }
 
             base.Dispose(disposing);
         }

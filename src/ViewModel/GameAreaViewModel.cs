@@ -118,6 +118,8 @@ namespace Haplous.ViewModel
                 {
                     // Unsubscribe from game size changes
                     oldValue.Size.PropertyChanged -= SizeChanged;
+                    foreach (var background in oldValue.Layers.SelectMany(layer => layer.Elements).OfType<Background>())
+                        background.PictureSource.PropertyChanged -= BackgroundImageChanged;
 
                     // Visual elements are cleared on the UI thread before the old game stops.
                     Dispatcher.Invoke(TerminateVisualElements);
@@ -135,6 +137,11 @@ namespace Haplous.ViewModel
                     // Subscribe to game size changes
                     _game.Size.PropertyChanged += SizeChanged;
                 }
+
+                // The scales and the game size are read from the game, so they change with it.
+                OnPropertyChanged("ScaleX");
+                OnPropertyChanged("ScaleY");
+                OnPropertyChanged("GameSize");
             }
         }
 
@@ -272,6 +279,9 @@ namespace Haplous.ViewModel
             _lock.EnterWriteLock();
             try
             {
+                foreach (var element in _visualElements.OfType<System.IDisposable>())
+                    element.Dispose();
+
                 _visualElements.Clear();
             }
             finally

@@ -173,7 +173,10 @@ namespace Haplous.ViewModel
 
             // Return if playback stopped
             if (!Block.Game.IsPlaying)
+            {
+                _recalculationQueueing = false;
                 return;
+            }
 
             // The 25 ms sleep lets further property changes in the same burst join this single
             // pending recalculation.
@@ -184,7 +187,10 @@ namespace Haplous.ViewModel
 
                     // Return if playback stopped
                     if (!Block.Game.IsPlaying)
+                    {
+                        _recalculationQueueing = false;
                         return;
+                    }
 
                     // Runs on the UI thread because the bound image and brush properties are read
                     // by the view.
@@ -196,7 +202,10 @@ namespace Haplous.ViewModel
         {
             // Return if playback stopped
             if (!Block.Game.IsPlaying)
+            {
+                _recalculationQueueing = false;
                 return;
+            }
 
             // Return if calculation no longer required
             if (!_recalculationQueueing)
@@ -216,7 +225,8 @@ namespace Haplous.ViewModel
 
             Image = Block.PictureSource.ActiveImage;
 
-            switch (Block.Visualization.Scaling)
+            // With no image there is nothing to scale, so it is laid out as the original size.
+            switch (_image == null ? PictureScalingKind.Original : Block.Visualization.Scaling)
             {
                 case PictureScalingKind.Original:
                     Stretch = Stretch.None;

@@ -59,6 +59,14 @@ namespace Haplous.ViewModel
             get { return Block.FontFamily; }
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                Block.Foreground.PropertyChanged -= ForegroundChanged;
+
+            base.Dispose(disposing);
+        }
+
         private void ForegroundChanged([NotNull] object sender, [NotNull] PropertyChangedEventArgs e)
         {
             // Any channel change is reported as a single Foreground change so bindings re-read the

@@ -27,7 +27,8 @@ namespace Haplous.Tests
 
             var up = new Direction(DirectionKind.Up).Translate(offset);
             var right = new Direction(DirectionKind.Right).Translate(offset);
-            Assert.Equal(new[] { 2, -3, 3, -2 }, new[] { up.X, up.Y, right.X, right.Y });
+            var down = new Direction(DirectionKind.Down).Translate(offset);
+            Assert.Equal(new[] { 2, -3, 3, -2, -2, 3 }, new[] { up.X, up.Y, right.X, right.Y, down.X, down.Y });
             Assert.Throws<ArgumentOutOfRangeException>(() => new Direction().Translate(offset));
 
             Assert.Equal(DirectionKind.Up, Direction.Translate(DirectionKind.Left, DirectionKind.Right));

@@ -63,6 +63,10 @@ namespace Haplous.Tests
             actor.Reset();
             Assert.Equal(new[] { 1, 2 }, new[] { actor.Position.X, actor.Position.Y });
 
+            game.ActiveMode = pause;
+            game.ActiveMode = play;
+            Assert.Equal(new[] { "Starting", "Started", "Stopping", "Stopped", "Starting", "Started" }, playDirector.Hooks);
+
             game.Stop();
             game.Stop();
             Assert.False(playDirector.IsActive);

@@ -47,6 +47,24 @@ namespace Haplous.Tests
 
             Assert.Equal(0, elements.Count);
             Assert.Empty(elements.OrderedKeys);
+
+            var renamed = new Renamed(game) { Current = "E" };
+            elements.Add(renamed);
+            renamed.Current = "F";
+            Assert.True(elements.TryRemove(renamed));
+            Assert.Equal(0, elements.Count);
+            Assert.Empty(elements.OrderedKeys);
+        }
+
+        private sealed class Renamed : ElementBase
+        {
+            public Renamed(Game game) : base(game)
+            {
+            }
+
+            public string Current { get; set; }
+
+            public override string Name { get { return Current; } }
         }
 
         [Fact]

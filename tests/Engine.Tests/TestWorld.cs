@@ -93,6 +93,16 @@ namespace Haplous.Tests
         {
         }
 
+        public List<string> Hooks { get; } = new List<string>();
+
+        protected override void OnStarting() { Hooks.Add("Starting"); }
+
+        protected override void OnStarted() { Hooks.Add("Started"); }
+
+        protected override void OnStopping() { Hooks.Add("Stopping"); }
+
+        protected override void OnStopped() { Hooks.Add("Stopped"); }
+
         public IDictionary<ISolidGraphicBlock, OutcomeKind> Step(int x, int y, bool confine = false)
         {
             var offset = new PositionInt32(x, y);
