@@ -61,7 +61,7 @@ namespace Haplous
 		{
 			// With no arguments the format string is logged as given, so braces in it are not
 			// treated as placeholders.
-			var message = arguments == null ? (object) format : string.Format(CultureInfo.InvariantCulture, format, arguments);
+			var message = arguments == null ? format : string.Format(CultureInfo.InvariantCulture, format, arguments);
 
 			switch (level)
 			{

@@ -24,7 +24,7 @@ namespace Haplous
             // The exception always names "any", not the caller's parameter, so messages from this
             // helper do not say which argument failed.
             if (any == null)
-                throw new ArgumentNullException("any", string.Format(CultureInfo.InvariantCulture, "The 'any' argument was found to be null, it must not be null."));
+                throw new ArgumentNullException("any", "The 'any' argument was found to be null, it must not be null.");
 
             return any;
         }

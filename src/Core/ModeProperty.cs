@@ -158,8 +158,7 @@ namespace Haplous.Core
 
             // The destination is fetched before the source is read; either one is created empty if
             // its mode has no value yet, so copying from an unused mode copies a fresh default.
-            var article = this[destination];
-            article.Copy(this[source]);
+            this[destination].Copy(this[source]);
         }
 
         /// <summary>
