@@ -17,20 +17,20 @@ namespace Haplous
         /// </summary>
         public override DataTemplate SelectTemplate(object item, [NotNull] DependencyObject container)
         {
-            var window = FindParent<GameArea>(container);
-            if (window == null)
+            var gameArea = FindParent<GameArea>(container);
+            if (gameArea == null)
             {
                 return null;
             }
 
             if (item is TextBlockWrapper)
             {
-                return (DataTemplate) window.Resources["TextBlockTemplate"];
+                return (DataTemplate) gameArea.Resources["TextBlockTemplate"];
             }
 
             if (item is GraphicBlockWrapper)
             {
-                return (DataTemplate) window.Resources["GraphicBlockTemplate"];
+                return (DataTemplate) gameArea.Resources["GraphicBlockTemplate"];
             }
 
             return null;
@@ -73,7 +73,7 @@ namespace Haplous
             return parentDependencyObject != null
                        ? FindParent<T>(parentDependencyObject)
                        : (frameworkElement != null
-                              ? this.FindParent<T>(frameworkElement.Parent)
+                              ? FindParent<T>(frameworkElement.Parent)
                               : default(T));
         }
     }

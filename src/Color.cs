@@ -234,13 +234,13 @@ namespace Haplous
         [SuppressMessage( "Microsoft.Usage", "CA1801:ReviewUnusedParameters", MessageId = "componentName" )]
         private static byte GetComponent( [NotNull] string value, int position, int length, [NotNull] string argumentName, [NotNull] string componentName, [NotNull] string format )
         {
-            string item = value.Substring( position, length );
+            string digits = value.Substring( position, length );
             if ( length == 1 ) {
-                item += item;
+                digits += digits;
             }
 
             byte colorByte;
-            if ( !byte.TryParse( item, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out colorByte ) ) {
+            if ( !byte.TryParse( digits, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out colorByte ) ) {
                 throw new ArgumentOutOfRangeException( argumentName, value,
                                                        string.Format( CultureInfo.InvariantCulture,
                                                                       Properties.Resources

@@ -36,7 +36,7 @@ namespace Haplous
             get { return _elements; }
         }
 
-        #region Overrides of NameableBase
+        #region Overrides of ElementBase
         public override string Name
         {
             get { return _name; }

@@ -62,8 +62,8 @@ namespace Haplous
             // step 4 give 18.
             _offsetAside.Y = Actor.Size.Width + (_step / 2);
             
-            var openBlocks = CurrentDirection.HitTest(Game, Actor.Position, _offsetAside, _huggingWall, Actor.Size).ToArray();
-            var nearestWalls = openBlocks.Where(IsWall).ToArray();
+            var blocksAside = CurrentDirection.HitTest(Game, Actor.Position, _offsetAside, _huggingWall, Actor.Size).ToArray();
+            var nearestWalls = blocksAside.Where(IsWall).ToArray();
 
             // With no wall beside the actor, it turns toward the hugging side to wrap around the
             // corner.

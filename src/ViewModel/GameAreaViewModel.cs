@@ -196,16 +196,16 @@ namespace Haplous.ViewModel
                             continue;
                         }
 
-                        object visualization;
+                        object wrapper;
 
-                        var solid = element as IGraphicBlock;
-                        if (solid != null)
-                            visualization = InitializeGraphicBlock(solid, index);
+                        var graphicBlock = element as IGraphicBlock;
+                        if (graphicBlock != null)
+                            wrapper = InitializeGraphicBlock(graphicBlock, index);
                         else
                         {
                             var text = element as ITextBlock;
                             if (text != null)
-                                visualization = InitializeTextBlock(text, index);
+                                wrapper = InitializeTextBlock(text, index);
                             else
                                 throw new HaplousException(string.Format(
                                     CultureInfo.InvariantCulture,
@@ -216,8 +216,8 @@ namespace Haplous.ViewModel
 
                         index ++;
 
-                        if (visualization != null)
-                            initializedElements.Add(visualization);
+                        if (wrapper != null)
+                            initializedElements.Add(wrapper);
                         }
 
                 // Wrappers are built into a local list first so the bound collection is only
@@ -243,7 +243,6 @@ namespace Haplous.ViewModel
                 zOrder);
         }
 
-        [NotNull]
         private void InitializeBackground([NotNull] Background background)
         {
             background.PictureSource.PropertyChanged += BackgroundImageChanged;
@@ -266,11 +265,11 @@ namespace Haplous.ViewModel
             "Microsoft.Reliability",
             "CA2000:Dispose objects before losing scope")]
         [NotNull]
-        private object InitializeGraphicBlock([NotNull] IGraphicBlock solid, int zOrder)
+        private object InitializeGraphicBlock([NotNull] IGraphicBlock graphicBlock, int zOrder)
         {
             return new GraphicBlockWrapper(
                 this,
-                solid,
+                graphicBlock,
                 zOrder);
         }
 

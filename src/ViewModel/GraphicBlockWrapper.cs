@@ -29,7 +29,7 @@ namespace Haplous.ViewModel
         /// Volatile so the unlocked early checks on either thread see the latest value; the lock
         /// makes setting and clearing it atomic.
         /// </summary>
-        private volatile bool _recalculationQueueing;
+        private volatile bool _recalculationQueued;
         private Stretch _stretch;
         private TileMode _tileMode;
         private Rect _viewport;
@@ -157,7 +157,7 @@ namespace Haplous.ViewModel
                 return;
 
             // If calculation already queued, return
-            if (_recalculationQueueing)
+            if (_recalculationQueued)
                 return;
 
             // Enter lock, return if calculation already queued
@@ -165,16 +165,16 @@ namespace Haplous.ViewModel
             {
                 // Checked again under the lock because another thread may have set the flag
                 // between the unlocked check and entering the lock.
-                if (_recalculationQueueing)
+                if (_recalculationQueued)
                     return;
 
-                _recalculationQueueing = true;
+                _recalculationQueued = true;
             }
 
             // Return if playback stopped
             if (!Block.Game.IsPlaying)
             {
-                _recalculationQueueing = false;
+                _recalculationQueued = false;
                 return;
             }
 
@@ -188,7 +188,7 @@ namespace Haplous.ViewModel
                     // Return if playback stopped
                     if (!Block.Game.IsPlaying)
                     {
-                        _recalculationQueueing = false;
+                        _recalculationQueued = false;
                         return;
                     }
 
@@ -203,24 +203,24 @@ namespace Haplous.ViewModel
             // Return if playback stopped
             if (!Block.Game.IsPlaying)
             {
-                _recalculationQueueing = false;
+                _recalculationQueued = false;
                 return;
             }
 
             // Return if calculation no longer required
-            if (!_recalculationQueueing)
+            if (!_recalculationQueued)
                 return;
 
             // Enter lock, return if calculation no longer required
             lock (_recalculationQueueLock)
             {
                 // Clear recalculation-pending flag
-                if (!_recalculationQueueing)
+                if (!_recalculationQueued)
                     return;
 
                 // Cleared before reading the block, so a change during this recalculation queues a
                 // fresh one.
-                _recalculationQueueing = false;
+                _recalculationQueued = false;
             }
 
             Image = Block.PictureSource.ActiveImage;
