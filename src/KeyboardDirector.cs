@@ -9,7 +9,7 @@ namespace Haplous
     using JetBrains.Annotations;
 
     /// <summary>
-    /// Represents an actor which can be moved based on the arrow keys of the Windows keyboard.
+    /// Represents a director which moves an actor based on the arrow keys of the Windows keyboard.
     /// </summary>
     [SuppressMessage("Microsoft.Maintainability", "CA1501:AvoidExcessiveInheritance")]
     [DebuggerDisplay("KeyboardDirector: Name={Name}")]
